@@ -1,0 +1,55 @@
+/*
+ * Maps a content type property to the .NET type its value takes. A property that is not a
+ * ContentTypeProperty gets read-only interface types, and any other property gets mutable concrete
+ * types. A list property wraps the type resolved for its items.
+ */
+using System;
+using System.Collections.Generic;
+using Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions;
+using Dalnonix.Cms.Forms.Core.Content.Models;
+
+namespace Dalnonix.Cms.Content.Models
+{
+  internal static class ModelTypeResolver
+  {
+    public static Type Resolve(IContentTypeProperty contentTypeProperty)
+    {
+      // This is true for every implementation other than ContentTypeProperty and its subclasses.
+      // The same flag then picks the read-only collection and the read-only element type.
+      var isArray = contentTypeProperty is not ContentTypeProperty;
+
+      if (contentTypeProperty is IListProperty arrayProperty)
+      {
+        var elementType = Resolve(arrayProperty.Items.Type, isArray);
+
+        // For example, a list of Content items that is not a ContentTypeProperty resolves to
+        // IReadOnlyList<IContentComponent>, while a ContentTypeProperty list resolves to
+        // IList<ContentComponent>.
+        return isArray
+          ? typeof(IReadOnlyList<>).MakeGenericType(elementType)
+          : typeof(IList<>).MakeGenericType(elementType);
+      }
+
+      return Resolve(contentTypeProperty.Type, isArray);
+    }
+
+    public static Type Resolve(PropertyDataType type, bool isReadOnly)
+    {
+      // Binary and Url both map to Uri, and any data type not listed falls back to object.
+      return type switch
+      {
+        PropertyDataType.Boolean => typeof(bool),
+        PropertyDataType.Binary => typeof(Uri),
+        PropertyDataType.String => typeof(string),
+        PropertyDataType.ContentReference => typeof(ContentReference),
+        PropertyDataType.DateTime => typeof(DateTimeOffset),
+        PropertyDataType.Float => typeof(double),
+        PropertyDataType.Integer => typeof(int),
+        PropertyDataType.Url => typeof(Uri),
+        PropertyDataType.Content => isReadOnly ? typeof(IContentComponent) : typeof(ContentComponent),
+        PropertyDataType.Component => isReadOnly ? typeof(IContentData) : typeof(ContentData),
+        _ => typeof(object),
+      };
+    }
+  }
+}
