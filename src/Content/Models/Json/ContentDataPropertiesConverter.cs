@@ -134,18 +134,18 @@ internal static class ContentDataPropertiesConverter
             // consume their whole object, and unhandled types are skipped. For example, an Integer
             // property holding "42" makes GetInt32 throw InvalidOperationException, which is
             // rethrown as a JsonException at "properties.count".
-            return type switch
+            return type.ToString().ToLowerInvariant() switch
             {
-                PropertyDataType.Binary => new Uri(reader.GetString()!, UriKind.RelativeOrAbsolute),
-                PropertyDataType.String => reader.GetString(),
-                PropertyDataType.Url => reader.GetAndValidateUrl(currentPropertyPath()),
-                PropertyDataType.Boolean => reader.GetBoolean(),
-                PropertyDataType.Integer => reader.GetInt32(),
-                PropertyDataType.Float => reader.GetAndValidateDouble(currentPropertyPath()),
-                PropertyDataType.DateTime => reader.GetDateTimeOffset(),
-                PropertyDataType.ContentReference => ReadContentReference(ref reader, currentProperty, context),
-                PropertyDataType.Content => ReadContentComponent(ref reader, context with { ParentProperty = currentPropertyPath() }),
-                PropertyDataType.Component => ReadComponent(ref reader, contentType, context with { ParentProperty = currentPropertyPath() }),
+                PropertyDataTypeKey.Lowered.Binary => new Uri(reader.GetString()!, UriKind.RelativeOrAbsolute),
+                PropertyDataTypeKey.Lowered.String => reader.GetString(),
+                PropertyDataTypeKey.Lowered.Url => reader.GetAndValidateUrl(currentPropertyPath()),
+                PropertyDataTypeKey.Lowered.Boolean => reader.GetBoolean(),
+                PropertyDataTypeKey.Lowered.Integer => reader.GetInt32(),
+                PropertyDataTypeKey.Lowered.Float => reader.GetAndValidateDouble(currentPropertyPath()),
+                PropertyDataTypeKey.Lowered.DateTime => reader.GetDateTimeOffset(),
+                PropertyDataTypeKey.Lowered.ContentReference => ReadContentReference(ref reader, currentProperty, context),
+                PropertyDataTypeKey.Lowered.Content => ReadContentComponent(ref reader, context with { ParentProperty = currentPropertyPath() }),
+                PropertyDataTypeKey.Lowered.Component => ReadComponent(ref reader, contentType, context with { ParentProperty = currentPropertyPath() }),
                 _ => SkipAndReturnNull(ref reader),
             };
         }
@@ -296,17 +296,17 @@ internal static class ContentDataPropertiesConverter
     /// </summary>
     private static Type ResolveNetType(PropertyDataType propertyDataType)
     {
-        return propertyDataType switch
+        return propertyDataType.ToString().ToLowerInvariant() switch
         {
-            PropertyDataType.Binary => typeof(Uri),
-            PropertyDataType.String => typeof(string),
-            PropertyDataType.Boolean => typeof(bool),
-            PropertyDataType.Integer => typeof(int),
-            PropertyDataType.Float => typeof(double),
-            PropertyDataType.DateTime => typeof(DateTimeOffset),
-            PropertyDataType.ContentReference => typeof(ContentReference),
-            PropertyDataType.Content => typeof(IContentComponent),
-            PropertyDataType.Component => typeof(IContentData),
+            PropertyDataTypeKey.Lowered.Binary => typeof(Uri),
+            PropertyDataTypeKey.Lowered.String => typeof(string),
+            PropertyDataTypeKey.Lowered.Boolean => typeof(bool),
+            PropertyDataTypeKey.Lowered.Integer => typeof(int),
+            PropertyDataTypeKey.Lowered.Float => typeof(double),
+            PropertyDataTypeKey.Lowered.DateTime => typeof(DateTimeOffset),
+            PropertyDataTypeKey.Lowered.ContentReference => typeof(ContentReference),
+            PropertyDataTypeKey.Lowered.Content => typeof(IContentComponent),
+            PropertyDataTypeKey.Lowered.Component => typeof(IContentData),
             _ => typeof(object)
         };
     }

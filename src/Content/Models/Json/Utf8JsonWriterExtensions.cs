@@ -28,4 +28,12 @@ internal static partial class Utf8JsonWriterExtensions
             JsonSerializer.Serialize(utf8JsonWriter, value, options);
         }
     }
+
+    public static void WritePrimitivePropertyIfNotNull(this Utf8JsonWriter utf8JsonWriter, string key, string? value)
+    {
+        if (value is not null)
+        {
+            utf8JsonWriter.WriteString(key, value);
+        }
+    }
 }

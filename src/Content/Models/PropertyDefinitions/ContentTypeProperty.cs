@@ -24,6 +24,8 @@ namespace Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions;
 [JsonConverter(typeof(ContentTypePropertyConverter))]
 internal abstract class ContentTypeProperty : IContentTypeProperty
 {
+    private EditorSettingsDictionary _editorSettings;
+
     /// <summary>
     /// Gets the data type of the property.
     /// </summary>

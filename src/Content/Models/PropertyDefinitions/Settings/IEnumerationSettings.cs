@@ -9,6 +9,18 @@ using System.ComponentModel;
 using System.Globalization;
 
 namespace Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions.Settings;
+
+/// <summary>
+/// Represents enumeration constraints.
+/// </summary>
+internal interface IEnumerationSettings
+{
+    /// <summary>
+    /// Gets the possible values.
+    /// </summary>
+    IReadOnlyDictionary<string, string>? StringValues { get; }
+}
+
 internal interface IEnumerationSettings<TValue> : IEnumerationSettings
 {
     IReadOnlyDictionary<TValue, string> Values { get; }

@@ -36,18 +36,18 @@ namespace Dalnonix.Cms.Content.Models
     public static Type Resolve(PropertyDataType type, bool isReadOnly)
     {
       // Binary and Url both map to Uri, and any data type not listed falls back to object.
-      return type switch
+      return type.ToString().ToLowerInvariant() switch
       {
-        PropertyDataType.Boolean => typeof(bool),
-        PropertyDataType.Binary => typeof(Uri),
-        PropertyDataType.String => typeof(string),
-        PropertyDataType.ContentReference => typeof(ContentReference),
-        PropertyDataType.DateTime => typeof(DateTimeOffset),
-        PropertyDataType.Float => typeof(double),
-        PropertyDataType.Integer => typeof(int),
-        PropertyDataType.Url => typeof(Uri),
-        PropertyDataType.Content => isReadOnly ? typeof(IContentComponent) : typeof(ContentComponent),
-        PropertyDataType.Component => isReadOnly ? typeof(IContentData) : typeof(ContentData),
+        PropertyDataTypeKey.Lowered.Boolean => typeof(bool),
+        PropertyDataTypeKey.Lowered.Binary => typeof(Uri),
+        PropertyDataTypeKey.Lowered.String => typeof(string),
+        PropertyDataTypeKey.Lowered.ContentReference => typeof(ContentReference),
+        PropertyDataTypeKey.Lowered.DateTime => typeof(DateTimeOffset),
+        PropertyDataTypeKey.Lowered.Float => typeof(double),
+        PropertyDataTypeKey.Lowered.Integer => typeof(int),
+        PropertyDataTypeKey.Lowered.Url => typeof(Uri),
+        PropertyDataTypeKey.Lowered.Content => isReadOnly ? typeof(IContentComponent) : typeof(ContentComponent),
+        PropertyDataTypeKey.Lowered.Component => isReadOnly ? typeof(IContentData) : typeof(ContentData),
         _ => typeof(object),
       };
     }
