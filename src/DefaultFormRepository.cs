@@ -237,6 +237,7 @@ namespace Dalnonix.Cms.Forms.Core
             (result, data) =>
             {
               FormSubmission fieldResult = _formSubmissionMapper.MapToPublic(data);
+              fieldResult.FormKey = formGuid.ToString("N");
 
               if (!options.IncludeInactiveFields)
               {
@@ -253,7 +254,7 @@ namespace Dalnonix.Cms.Forms.Core
 
       // All submissions are loaded and mapped first, and paging then happens in memory with the
       // full list count as the total.
-      return PagedEnumerable.Create(submissionResult, options.PageIndex, options.PageSize, submissionResult.Count());
+      return submissionResult.SlicePage(options);
     }
 
     /// <inheritdoc />
@@ -307,7 +308,7 @@ namespace Dalnonix.Cms.Forms.Core
 
           throw new InvalidModelException($"Submit data FAILED: Fail to validate submission data")
           {
-            Errors = new(errors),
+            Errors = new ModelErrorDictionary(errors),
           };
         }
 

@@ -42,6 +42,7 @@ using FormElement = Dalnonix.Cms.Forms.Core.Model.FormElement;
 using IContentData = Dalnonix.Cms.Forms.Core.Content.Models.IContentData;
 using ContentData = Dalnonix.Cms.Forms.Core.Content.Models.ContentData;
 using OptionItem = Dalnonix.Cms.Forms.Core.Model.Common.OptionItem;
+using ContentReference = EPiServer.Core.ContentReference;
 
 namespace Dalnonix.Cms.Forms.Core;
 
@@ -375,9 +376,9 @@ internal sealed class FormMapper
             contentElement.Properties.TryGetValue(itemsKey, out var epiItemsValue);
             contentElement.Properties.TryGetValue(feedKey, out var epiFeedValue);
 
-            // Items stored as a read-only collection of content data are image links, so feed
+            // Items stored as a list of content data are image links, so feed
             // handling is skipped for them.
-            if (epiItemsValue is ReadOnlyCollection<IContentData> linkItems)
+            if (epiItemsValue is IList<IContentData> linkItems)
             {
                 MapImageLinkItemsProperty(formElement, itemsKey, linkItems, locale);
                 return;
@@ -443,7 +444,7 @@ internal sealed class FormMapper
     /// resolved as a content GUID to a public URL for the locale.
     /// </summary>
     private void MapImageLinkItemsProperty(FormElement formElement, string key,
-        ReadOnlyCollection<IContentData> linkItems, string locale)
+        IList<IContentData> linkItems, string locale)
     {
         var linkItemsJsonModel = new List<LinkItem>();
         foreach (var linkItem in linkItems.Cast<ContentData>())

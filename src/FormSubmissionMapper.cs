@@ -15,6 +15,7 @@ using EPiServer.Forms.Core.Data.Internal;
 using EPiServer.Forms.Core.Models;
 using EPiServer.Web.Routing;
 using Dalnonix.Cms.Forms.Core.Model;
+using ContentReference = EPiServer.Core.ContentReference;
 
 namespace Dalnonix.Cms.Forms.Core;
 

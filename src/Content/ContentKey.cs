@@ -56,7 +56,7 @@ internal static class ContentKey
     /// <param name="keyGuid">Any valid <see cref="Guid"/>.</param>
     /// <returns>The GUID in the string format equivalent of a content key, or <see cref="String.Empty"/> if the supplied GUID is <see cref="Guid.Empty"/>.</returns>
     [EditorBrowsable(EditorBrowsableState.Advanced)]
-    public static string FormatAsKey(Guid keyGuid)
+    public static string FormatAsKey(this Guid keyGuid)
     {
         // Returns an empty string for the empty GUID, which TryParseToGuid and IsValid both
         // reject, so formatting and then parsing round-trips only non-empty GUIDs.

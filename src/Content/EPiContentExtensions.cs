@@ -9,6 +9,8 @@ using EPiServer.DataAbstraction;
 using EPiServer.DataAccess;
 using EPiServer.Web.Routing;
 using System.Runtime.CompilerServices;
+using ContentReference = EPiServer.Core.ContentReference;
+using VersionStatus = EPiServer.Core.VersionStatus;
 
 namespace Dalnonix.Cms.Forms.Core.Content;
 

@@ -13,7 +13,6 @@ using EPiServer.DependencyInjection;
 using EPiServer.Web;
 using EPiServer.Security;
 using EPiServer.Validation;
-using Dalnonix.Cms.Forms.Core.Attributes;
 using Dalnonix.Cms.Forms.Core.Content;
 using Dalnonix.Cms.Forms.Core.Content.ModelMapping;
 using Dalnonix.Cms.Forms.Core.Content.ModelMapping.ContentProperties;

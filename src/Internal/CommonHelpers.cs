@@ -31,7 +31,7 @@ internal static class CommonHelpers
     /// <summary>
     /// Unwraps Nullable&lt;T&gt;: int? yields int, while int or string come back unchanged.
     /// </summary>
-    public static Type GetNullableType(Type type)
+    public static Type GetNullableType(this Type type)
     {
         if (type.IsGenericType
             && type.GetGenericTypeDefinition() == typeof(Nullable<>))

@@ -13,7 +13,7 @@ internal static class TypeDistanceCalculator
     /// implementer and returns 1, and GetDistance(object, B) walks B, A, object and returns 2.
     /// Unrelated types throw ArgumentException.
     /// </summary>
-    public static int GetDistance(Type type, Type subtype)
+    public static int GetDistance(this Type type, Type subtype)
     {
         ArgumentNullException.ThrowIfNull(type);
         ArgumentNullException.ThrowIfNull(subtype);

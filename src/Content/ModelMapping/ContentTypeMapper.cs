@@ -55,12 +55,11 @@ internal sealed class ContentTypeMapper
         {
             DisplayName = internalType.DisplayName ?? string.Empty,
             Description = internalType.Description ?? string.Empty,
-            SortOrder = internalType.SortOrder
+            SortOrder = internalType.SortOrder,
+            Created = internalType.Created?.ToTimeStamp() ?? DateTimeOffset.MinValue,
+            LastModified = internalType.Saved?.ToTimeStamp() ?? DateTimeOffset.MinValue,
+            LastModifiedBy = internalType.SavedBy ?? string.Empty
         };
-        
-        publicType.Created = internalType.Created?.ToTimeStamp() ?? DateTimeOffset.MinValue;
-        publicType.LastModified = internalType.Saved?.ToTimeStamp() ?? DateTimeOffset.MinValue;
-        publicType.LastModifiedBy = internalType.SavedBy ?? string.Empty;
         return publicType;
     }
 }

@@ -26,7 +26,7 @@ internal sealed class PropertyDataMapper
             return null;
         }
 
-        var context = new PropertyMappingContext("properties." + property.Name, currentLanguage, IsInternal: true, Property: property, PropertyDataMapper: this);
+        var context = new PropertyMappingContext("properties." + property.Name, currentLanguage, SkipValidation: true, CurrentProperty: property, PropertyDataMapper: this);
         return Resolve(property).ToPublic(property, context);
     }
 

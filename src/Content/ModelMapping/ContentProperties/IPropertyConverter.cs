@@ -1,3 +1,9 @@
+/*
+ * The non-generic contract lets PropertyConverterResolver hold converters of different types in
+ * one list and call them with object values; the generic contract adds typed conversions. The
+ * resolver reads its type arguments by reflection: the first is the property data type and the
+ * second is the internal value type.
+ */
 using EPiServer.Core;
 using System.ComponentModel.DataAnnotations;
 

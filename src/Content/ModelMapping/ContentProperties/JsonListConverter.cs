@@ -7,6 +7,7 @@
  */
 using System.Collections;
 using EPiServer.Core;
+using ContentReference = EPiServer.Core.ContentReference;
 
 namespace Dalnonix.Cms.Forms.Core.Content.ModelMapping.ContentProperties;
 
