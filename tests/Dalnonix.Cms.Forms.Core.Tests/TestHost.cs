@@ -4,6 +4,7 @@ using Dalnonix.Cms.Forms.Core.DependencyInjection;
 using EPiServer.Core;
 using EPiServer.DataAccess;
 using EPiServer.DependencyInjection;
+using EPiServer.Forms.Implementation.Elements;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -19,12 +20,12 @@ internal sealed class TestHost
 
     public static readonly ClaimsPrincipal Visitor = new(new ClaimsIdentity());
 
-    public TestHost()
+    /// <param name="configure">Registers more of the host's services, such as feeds.</param>
+    public TestHost(Action<IServiceCollection>? configure = null)
     {
-        Services = new ServiceCollection()
-            .AddCmsHost(new Uri("http://localhost:5000/"), EditorsRole)
-            .AddDalnonixFormsCore()
-            .BuildServiceProvider();
+        var services = new ServiceCollection().AddCmsHost(new Uri("http://localhost:5000/"), EditorsRole);
+        configure?.Invoke(services);
+        Services = services.AddDalnonixFormsCore().BuildServiceProvider();
         Store = Services.GetRequiredService<IContentRepository>();
         Forms = Services.GetRequiredService<IFormRepository>();
         SignIn(Visitor);
@@ -56,6 +57,20 @@ internal sealed class TestHost
         content.Language = CultureInfo.GetCultureInfo(language);
         content.ContentLink = Store.Save(content, action);
         return content;
+    }
+
+    /// <summary>
+    /// Publishes the elements and then the form with them in its ElementsArea, in that order.
+    /// </summary>
+    public FormContainerBlock SaveForm(FormContainerBlock form, params BlockData[] elements)
+    {
+        form.ElementsArea ??= new ContentArea();
+        foreach (var element in elements)
+        {
+            form.ElementsArea.Items.Add(new ContentAreaItem { ContentLink = new ContentReference(Save(element).ContentLink.ID) });
+        }
+
+        return Save(form);
     }
 
     public static string Key(IContent content) => content.ContentGuid.ToString("N");
