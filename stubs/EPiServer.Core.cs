@@ -146,8 +146,6 @@ public class ContentReference
     public static bool operator ==(ContentReference? left, ContentReference? right) => left?.Equals(right) ?? right is null;
 
     public static bool operator !=(ContentReference? left, ContentReference? right) => !(left == right);
-
-    public override string ToString() => WorkID > 0 ? $"{ID}_{WorkID}" : ID.ToString(CultureInfo.InvariantCulture);
 }
 
 /// <summary>

@@ -14,7 +14,7 @@ public static class DateTimeConverter
 }
 
 /// <summary>
-/// Identifies a stored record by a GUID, written as "{id}".
+/// Identifies a stored record by a GUID.
 /// </summary>
 public class Identity(Guid externalId)
 {
@@ -25,6 +25,4 @@ public class Identity(Guid externalId)
         identity = Guid.TryParse(value, out var guid) ? new Identity(guid) : null;
         return identity is not null;
     }
-
-    public override string ToString() => ExternalId.ToString();
 }

@@ -11,7 +11,6 @@ namespace EPiServer.Security;
 
 public enum AccessLevel
 {
-    NoAccess = 0,
     Read = 1,
     Edit = 4
 }

@@ -84,6 +84,4 @@ public class UrlBuilder
         var authority = url.Scheme is null ? "" : $"{url.Scheme}://{url.Host}{port}";
         return authority + url.Path + (url.QueryCollection.Count > 0 ? "?" + url.QueryCollection : "");
     }
-
-    public override string ToString() => this;
 }
