@@ -13,7 +13,7 @@ namespace EPiServer.Forms.EditView.Internal;
 
 public static class FormsExtensionsUI
 {
-    private static HttpContext Current => new HttpContextAccessor().HttpContext ?? throw new InvalidOperationException("There is no current request.");
+    internal static HttpContext Current => new HttpContextAccessor().HttpContext ?? throw new InvalidOperationException("There is no current request.");
 
     /// <summary>
     /// Makes the form's language the current UI culture; an empty language changes nothing.
@@ -32,7 +32,6 @@ public static class FormsExtensionsUI
     public static bool HasAccessRightToReadFormData(IContent formContent)
     {
         var context = Current;
-        return context.User.Identity?.IsAuthenticated == true &&
-            context.RequestServices.GetRequiredService<IContentAccessEvaluator>().HasAccess(formContent, context.User, AccessLevel.Edit);
+        return context.RequestServices.GetRequiredService<IContentAccessEvaluator>().HasAccess(formContent, context.User, AccessLevel.Edit);
     }
 }

@@ -5,8 +5,8 @@
 using System.Globalization;
 using EPiServer.Core;
 using EPiServer.Forms.Core.Models;
+using EPiServer.Forms.EditView.Internal;
 using EPiServer.Forms.Implementation.Elements;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace EPiServer.Forms.Implementation.Extentions;
@@ -19,7 +19,7 @@ public static class FormsExtensions
     /// </summary>
     public static FormContainerBlock? GetFormBlock(FormIdentity formIden)
     {
-        var contentLoader = (new HttpContextAccessor().HttpContext ?? throw new InvalidOperationException("There is no current request.")).RequestServices.GetRequiredService<IContentLoader>();
+        var contentLoader = FormsExtensionsUI.Current.RequestServices.GetRequiredService<IContentLoader>();
         var language = string.IsNullOrEmpty(formIden.Language) ? CultureInfo.InvariantCulture : CultureInfo.GetCultureInfo(formIden.Language);
         return contentLoader.TryGet(formIden.Guid, new LoaderOptions { LanguageLoaderOption.FallbackWithMaster(language) }, out FormContainerBlock form) ? form : null;
     }

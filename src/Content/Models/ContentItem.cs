@@ -7,7 +7,7 @@ namespace Dalnonix.Cms.Forms.Core.Content.Models;
 internal class ContentItem : ContentData, IContentItem
 {
     public ContentItem(IContentType contentType, string key, string locale)
-        : base(contentType.Key, new ContentPropertyDictionary(contentType.Properties))
+        : base(contentType)
     {
         Key = key;
         Locale = locale;
