@@ -315,7 +315,7 @@ namespace Dalnonix.Cms.Forms.Core
         // Only the first message decides the outcome. It is tested in order for not-found, then
         // access-denied for restricted or not-allowed, then unauthorized for a required login, and
         // anything else becomes an invalid submit.
-        string? message = result.Messages?.First()?.Message;
+        string? message = result.Messages?.FirstOrDefault()?.Message;
         if (message != null)
         {
           // The test is whether a known text contains the received message, not whether the two

@@ -1,8 +1,8 @@
 /*
- * Compares content components by reference, content, segmentation group, display option, name and
- * segment order, with null components equal only to each other. Strings are compared ordinally
- * with case, while the hash mixes them ignoring case, so case differences change equality but not
- * the string part of the hash.
+ * Compares content components by reference, content, content type, segmentation group, display
+ * option, name and segment order, with null components equal only to each other. Strings are
+ * compared ordinally with case, while the hash mixes them ignoring case, so case differences
+ * change equality but not the string part of the hash.
  */
 using System.Diagnostics.CodeAnalysis;
 
@@ -39,6 +39,11 @@ internal static class ContentComponentComparer
             }
 
             if (!ContentDataComparer.Default.Equals(x.Content, y.Content))
+            {
+                return false;
+            }
+
+            if (!x.ContentType.Equals(y.ContentType, StringComparison.Ordinal))
             {
                 return false;
             }

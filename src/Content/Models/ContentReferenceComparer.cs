@@ -79,9 +79,24 @@ internal static class ContentReferenceComparer
         }
 
         /// <summary>
-        /// This delegates to ContentReference.GetHashCode, which hashes key, locale and version
-        /// ignoring case.
+        /// Hashes the key, and the locale and version unless they are ignored, all ignoring case,
+        /// so references that this comparer treats as equal hash alike.
         /// </summary>
-        public int GetHashCode([DisallowNull] ContentReference obj) => obj.GetHashCode();
+        public int GetHashCode([DisallowNull] ContentReference obj)
+        {
+            var hashCode = new HashCode();
+            hashCode.Add(obj.Key, StringComparer.OrdinalIgnoreCase);
+            if (!_ignoreLocale)
+            {
+                hashCode.Add(obj.Locale, StringComparer.OrdinalIgnoreCase);
+            }
+
+            if (!_ignoreVersion)
+            {
+                hashCode.Add(obj.Version, StringComparer.OrdinalIgnoreCase);
+            }
+
+            return hashCode.ToHashCode();
+        }
     }
 }

@@ -58,8 +58,8 @@ internal class ContentType : IContentType, IJsonOnDeserialized
         LastModifiedBy = string.Empty;
         // Property names are looked up ignoring case, so "Title" and "title" are the same entry.
         _properties = new(StringComparer.OrdinalIgnoreCase);
-        _mayContainTypes = [];
-        _mediaFileExtensions = [];
+        _mayContainTypes = new(StringComparer.OrdinalIgnoreCase);
+        _mediaFileExtensions = new(StringComparer.OrdinalIgnoreCase);
     }
 
     /// <summary>
@@ -86,8 +86,8 @@ internal class ContentType : IContentType, IJsonOnDeserialized
         _properties = contentType.Properties.ToDictionary(x => x.Key, x => (ContentTypeProperty)x.Value, StringComparer.OrdinalIgnoreCase);
         // The sets are new collections, so later changes to this instance do not reach the
         // source's collections.
-        _mayContainTypes = [.. contentType.MayContainTypes];
-        _mediaFileExtensions = [.. contentType.MediaFileExtensions];
+        _mayContainTypes = contentType.MayContainTypes.ToHashSet(StringComparer.OrdinalIgnoreCase);
+        _mediaFileExtensions = contentType.MediaFileExtensions.ToHashSet(StringComparer.OrdinalIgnoreCase);
     }
 
     /// <summary>

@@ -62,6 +62,8 @@ internal class CollectionListConverter : PropertyConverter<PropertyCollection, I
     /// </summary>
     private static Type? GetGenericCollectionType(Type? listType)
     {
+        // A list class such as List<Foo> implements IList<Foo> rather than deriving from it
+        listType = listType?.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>)) ?? listType;
         // We loop down here in case a class is inheriting from for example List<Foo>
         while (listType is not null && !(listType.IsGenericType && listType.GetGenericTypeDefinition() == typeof(IList<>)))
         {

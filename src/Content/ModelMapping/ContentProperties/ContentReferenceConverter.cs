@@ -22,10 +22,11 @@ internal class ContentReferenceConverter(ContentReferenceMapper contentReference
 
     public override void SetInternalValue(PropertyContentReference propertyData, EPiServer.Core.ContentReference? internalValue)
     {
-        // An unresolved reference carries only a GUID, so it goes into GuidValue and ContentLink
-        // keeps its previous value.
+        // An unresolved reference carries only a GUID, so it goes into GuidValue and the previous
+        // ContentLink is cleared, as a link takes precedence on read.
         if (internalValue is UnresolvedContentReference unresolved)
         {
+            propertyData.ContentLink = null;
             propertyData.GuidValue = unresolved.ContentGuid;
             return;
         }

@@ -33,6 +33,12 @@ internal class UrlConverter : PropertyConverter<PropertyUrl, Url, Uri>
 
     public override Uri ToPublic(Url internalProperty, PropertyMappingContext mappingContext)
     {
+        // A property with no URL set maps to no URL.
+        if (internalProperty is null)
+        {
+            return null!;
+        }
+
         if (ContentLinkMapper.TryMapToPublic(internalProperty.ToString(), out var str))
         {
             // RelativeOrAbsolute lets a mapped relative result such as "/about" become a Uri

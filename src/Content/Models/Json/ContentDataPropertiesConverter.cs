@@ -168,6 +168,17 @@ internal static class ContentDataPropertiesConverter
 
     private static ContentData? ReadComponent(ref Utf8JsonReader reader, string? contentType, PropertyDeserializationContext context)
     {
+        // A null list item reads as null, and any other value than an object is an error.
+        if (reader.TokenType == JsonTokenType.Null)
+        {
+            return null;
+        }
+
+        if (reader.TokenType != JsonTokenType.StartObject)
+        {
+            throw new JsonException("Could not read value as component. Expected object.", context.ParentProperty, null, null);
+        }
+
         // The content type comes from the component definition; if it cannot be resolved, the
         // whole object is skipped and the component reads as null.
         var newContentType = context.ContentTypeResolver(contentType!);

@@ -79,7 +79,7 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
         "contentTypes".Equals(reader.GetString(), StringComparison.OrdinalIgnoreCase);
 
     /// <summary>
-    /// Reads until the reader has no more tokens. contentTypes must come before item, because the
+    /// Reads up to the wrapper's own EndObject. contentTypes must come before item, because the
     /// lookup is built from whatever types have been read when the item object starts. If no item
     /// object appears, the returned value is null.
     /// </summary>
@@ -90,7 +90,7 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
         List<ContentType>? contentTypes = default;
         string? currentProperty = null;
 
-        while (reader.Read())
+        while (reader.Read() && reader.TokenType != JsonTokenType.EndObject)
         {
             switch (reader.TokenType)
             {
@@ -126,8 +126,8 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
                     }
                     break;
 
-                // Scalar values of other properties and end tokens land here; Skip leaves such
-                // tokens in place, so the loop simply moves on.
+                // Scalar values of other properties land here; Skip leaves such tokens in place,
+                // so the loop simply moves on.
                 default:
                     // Skip other property types
                     reader.Skip();

@@ -48,11 +48,11 @@ internal static class JsonReaderExtensions
                 break;
             }
 
-            // Null elements are skipped only when the default ignore condition is Always; under
-            // any other condition they throw.
+            // Null elements are skipped when the default ignore condition ignores nulls; under
+            // Never they throw.
             if (reader.TokenType is JsonTokenType.Null)
             {
-                if (options.DefaultIgnoreCondition is not JsonIgnoreCondition.Always)
+                if (options.DefaultIgnoreCondition is JsonIgnoreCondition.Never)
                 {
                     throw new JsonException($"Expected start array token, but encountered: {reader.TokenType}.");
                 }

@@ -1,6 +1,6 @@
 /*
- * Reads JSON null as an empty string. When writing, the options' ignore condition decides whether
- * a null or empty string is written as an empty string or left out entirely.
+ * Reads JSON null as an empty string, and writes a null string as an empty string. Whether a
+ * property is left out is decided by the serializer before this converter is called.
  */
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -16,32 +16,9 @@ internal class NullToEmptyStringConverter : JsonConverter<string>
     public override bool HandleNull => true;
     public override void Write(Utf8JsonWriter writer, string value, JsonSerializerOptions options)
     {
-        if (value is null)
-        {
-            if (options.DefaultIgnoreCondition is JsonIgnoreCondition.Never)
-            {
-                writer.WriteStringValue("");
-            }
-
-            return;
-        }
-
-        // An empty string is still written unless the ignore condition is Always or
-        // WhenWritingDefault.
-        if (value.Length == 0)
-        {
-            var ignoreCondition = options.DefaultIgnoreCondition;
-
-            if (ignoreCondition is not JsonIgnoreCondition.Always
-                && ignoreCondition is not JsonIgnoreCondition.WhenWritingDefault)
-            {
-                writer.WriteStringValue("");
-            }
-
-            return;
-        }
-
-        writer.WriteStringValue(value);
+        // A property name or list position is already written when this is called, so a value is
+        // always written.
+        writer.WriteStringValue(value ?? "");
     }
 
     public override string Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)

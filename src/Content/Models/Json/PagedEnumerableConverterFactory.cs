@@ -95,6 +95,11 @@ internal class PagedEnumerableConverterFactory : JsonConverterFactory
                 {
                     totalItemCount = reader.GetInt32();
                 }
+                else
+                {
+                    // Other members are passed over together with their nested values.
+                    reader.Skip();
+                }
             }
 
             // A missing items array gives an empty page instead of a null list.

@@ -39,7 +39,7 @@ internal class WritableContentItemListConverter(ContentItemConverter contentItem
 
         List<ContentType>? contentTypes = default;
         string? currentProperty = null;
-        while (reader.Read())
+        while (reader.Read() && reader.TokenType != JsonTokenType.EndObject)
         {
             switch (reader.TokenType)
             {
@@ -74,6 +74,11 @@ internal class WritableContentItemListConverter(ContentItemConverter contentItem
                         // Skip other arrays
                         reader.Skip();
                     }
+                    break;
+
+                case JsonTokenType.StartObject:
+                    // Skip other objects, so the EndObject that stops the loop is the wrapper's own
+                    reader.Skip();
                     break;
                 // GetInt32 throws for a number with a fraction or outside the Int32 range; other
                 // numeric members are left unread.

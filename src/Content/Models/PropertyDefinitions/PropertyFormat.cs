@@ -14,7 +14,7 @@ namespace Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions;
 /// <summary>
 /// Represents a <see cref="IPropertyFormat"/> item.
 /// </summary>
-[DebuggerDisplay("{Name,nq} ({DataType})")]
+[DebuggerDisplay("{DisplayName,nq} ({DataType})")]
 internal class PropertyFormat : IPropertyFormat
 {
     /// <summary>

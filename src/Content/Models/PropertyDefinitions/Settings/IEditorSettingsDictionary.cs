@@ -75,9 +75,9 @@ internal class EditorSettingsDictionary : Dictionary<string, string>, IEditorSet
         // still match because the comparer ignores case.
         name = JsonSerializerOptions.PropertyNamingPolicy?.ConvertName(name) ?? name;
         var json = JsonSerializer.Serialize(new SettingsValue<TSetting>(setting), JsonSerializerOptions);
-        // Both arguments are strings here, so this binds to the dictionary's own Add, which throws
-        // ArgumentException when the key already exists in any case.
-        Add(name, json);
+        // The dictionary's own Add is called through base, as a plain Add(name, json) would bind to
+        // this generic overload; it throws ArgumentException when the key already exists in any case.
+        base.Add(name, json);
     }
 
     /// <summary>
