@@ -146,18 +146,12 @@ internal sealed record ContentReference : IEquatable<ContentReference>
     /// Returns a hash code for current reference.
     /// </summary>
     /// <returns>A 32-bit signed integer hash code.</returns>
-    public override int GetHashCode()
-    {
-        var hashCode = new HashCode();
-        // Every part is hashed ignoring case, so two references that the Default comparer treats
-        // as equal (same key and locale in any case, identical version) get the same hash; for
-        // example, keys "ABC" and "abc" hash alike.
-        hashCode.Add(Key, StringComparer.OrdinalIgnoreCase);
-        hashCode.Add(Locale, StringComparer.OrdinalIgnoreCase);
-        hashCode.Add(Version, StringComparer.OrdinalIgnoreCase);
-
-        return hashCode.ToHashCode();
-    }
+    /// <remarks>
+    /// The Default comparer hashes as it compares, as Equals does, so two references equal there
+    /// (same key and locale in any case, identical version) get the same hash; for example, keys
+    /// "ABC" and "abc" hash alike.
+    /// </remarks>
+    public override int GetHashCode() => ContentReferenceComparer.Default.GetHashCode(this);
 
     /// <summary>
     /// Returns the reference as a URI formatted string.

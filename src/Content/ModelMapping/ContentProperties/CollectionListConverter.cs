@@ -57,14 +57,14 @@ internal class CollectionListConverter : PropertyConverter<PropertyCollection, I
     }
 
     /// <summary>
-    /// Returns T only when the given type, or one of its base classes, is a constructed
-    /// IList&lt;T&gt;. Otherwise it returns null.
+    /// Returns T only when the given type is, or implements, a constructed IList&lt;T&gt;.
+    /// Otherwise it returns null.
     /// </summary>
     private static Type? GetGenericCollectionType(Type? listType)
     {
         // A list class such as List<Foo> implements IList<Foo> rather than deriving from it
         listType = listType?.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>)) ?? listType;
-        // We loop down here in case a class is inheriting from for example List<Foo>
+        // The loop then keeps IList<Foo> itself, and ends at null when no IList<T> was found
         while (listType is not null && !(listType.IsGenericType && listType.GetGenericTypeDefinition() == typeof(IList<>)))
         {
             listType = listType.BaseType;
