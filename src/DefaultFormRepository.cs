@@ -141,7 +141,7 @@ namespace Dalnonix.Cms.Forms.Core
 
       // The set is built from the form version in the options' locale, and it is only used when
       // inactive fields are excluded.
-      HashSet<string> formInnerElement = await GetAllFormInnerBlockReference(formKey, options.Locale);
+      HashSet<string> activeFieldKeys = await GetActiveFieldKeysAsync(formKey, options.Locale);
 
       if (submissionData is null || !submissionData.Any())
       {
@@ -158,7 +158,7 @@ namespace Dalnonix.Cms.Forms.Core
       if (!options.IncludeInactiveFields)
       {
         result.Fields = result.Fields
-          .Where(data => formInnerElement.Contains(data.Key))
+          .Where(data => activeFieldKeys.Contains(data.Key))
           .ToDictionary(t => t.Key, t => t.Value);
       }
 
@@ -175,7 +175,7 @@ namespace Dalnonix.Cms.Forms.Core
 
       var submissionResult = new List<FormSubmission>();
       IEnumerable<EPiServer.Forms.Core.Models.Submission> submissionData;
-      HashSet<string> formInnerElement;
+      HashSet<string> activeFieldKeys;
 
       if (!_epiContentLoader.TryGet(formGuid, out IContent formContent))
       {
@@ -197,7 +197,7 @@ namespace Dalnonix.Cms.Forms.Core
           DateTime.MaxValue,
           options.FinalizedOnly);
 
-        formInnerElement = await GetAllFormInnerBlockReference(formKey, null);
+        activeFieldKeys = await GetActiveFieldKeysAsync(formKey, null);
 
         submissionResult = submissionData
           .Select(data =>
@@ -208,7 +208,7 @@ namespace Dalnonix.Cms.Forms.Core
             if (!options.IncludeInactiveFields)
             {
               result.Fields = result.Fields
-                 .Where(c => formInnerElement.Contains(c.Key))
+                 .Where(c => activeFieldKeys.Contains(c.Key))
                  .ToDictionary(t => t.Key, t => t.Value);
             }
 
@@ -228,7 +228,7 @@ namespace Dalnonix.Cms.Forms.Core
             DateTime.MaxValue,
             options.FinalizedOnly);
 
-          formInnerElement = await GetAllFormInnerBlockReference(formKey, locale);
+          activeFieldKeys = await GetActiveFieldKeysAsync(formKey, locale);
 
           // The seed is the list accumulated so far, so every locale adds to the same list instead
           // of replacing it.
@@ -236,17 +236,17 @@ namespace Dalnonix.Cms.Forms.Core
             submissionResult,
             (result, data) =>
             {
-              FormSubmission fieldResult = _formSubmissionMapper.MapToPublic(data);
-              fieldResult.FormKey = formGuid.ToString("N");
+              FormSubmission submission = _formSubmissionMapper.MapToPublic(data);
+              submission.FormKey = formGuid.ToString("N");
 
               if (!options.IncludeInactiveFields)
               {
-                fieldResult.Fields = fieldResult.Fields
-                .Where(c => formInnerElement.Contains(c.Key))
+                submission.Fields = submission.Fields
+                .Where(c => activeFieldKeys.Contains(c.Key))
                 .ToDictionary(t => t.Key, t => t.Value);
               }
 
-              result.Add(fieldResult);
+              result.Add(submission);
               return result;
             });
         }
@@ -352,23 +352,23 @@ namespace Dalnonix.Cms.Forms.Core
     /// Builds the keys "__field_" plus each element key found in ElementsArea. A missing form or
     /// area gives an empty set, and when filtering is on that empty set drops every field.
     /// </summary>
-    private async Task<HashSet<string>> GetAllFormInnerBlockReference(string formKey, string locale)
+    private async Task<HashSet<string>> GetActiveFieldKeysAsync(string formKey, string locale)
     {
-      var listElementReference = new HashSet<string>();
-      var nestedForm = await _contentRepository.GetAsync(new ContentReference(formKey, locale ?? string.Empty));
-      if (nestedForm != null && nestedForm.Properties.ContainsKey("ElementsArea"))
+      var fieldKeys = new HashSet<string>();
+      var form = await _contentRepository.GetAsync(new ContentReference(formKey, locale ?? string.Empty));
+      if (form != null && form.Properties.ContainsKey("ElementsArea"))
       {
-        var areaProp = nestedForm.Properties["ElementsArea"] as IReadOnlyCollection<IContentComponent>;
+        var areaProp = form.Properties["ElementsArea"] as IReadOnlyCollection<IContentComponent>;
         if (areaProp != null)
         {
           foreach (IContentComponent item in areaProp)
           {
-            listElementReference.Add($"__field_{item.Reference.Key}");
+            fieldKeys.Add($"__field_{item.Reference.Key}");
           }
         }
       }
 
-      return listElementReference;
+      return fieldKeys;
     }
 
     /// <summary>

@@ -143,10 +143,10 @@ internal sealed class FormMapper
     /// the whole list is built, because a condition can point at any element in the list, including
     /// one that comes later.
     /// </summary>
-    public IEnumerable<FormElement> MapFormElements(IList<IContentItem> elementsItem, string formKey, string locale)
+    public IEnumerable<FormElement> MapFormElements(IList<IContentItem> elementItems, string formKey, string locale)
     {
         var result = new List<FormElement>();
-        foreach (var element in elementsItem)
+        foreach (var element in elementItems)
         {
             if (!IsEpiFormsType<IElementBlock>(element.ContentType) ||
                 !TryMapFormElementProperties(element, formKey, out var formElement, locale)) continue;
@@ -225,20 +225,20 @@ internal sealed class FormMapper
                 conditionProperty == null) continue;
             var conditionString = conditionProperty.ToString();
             if (string.IsNullOrWhiteSpace(conditionString)) continue;
-            var value = JsonSerializer.Deserialize<IEnumerable<Condition>>(conditionString, JsonOptions);
-            if (value == null) continue;
+            var conditions = JsonSerializer.Deserialize<IEnumerable<Condition>>(conditionString, JsonOptions);
+            if (conditions == null) continue;
             // Each removal wraps the sequence in another lazy Where. The stored result is filtered
             // when it is enumerated, while the foreach itself walks the originally deserialized
             // sequence.
-            foreach (var condition in value)
+            foreach (var condition in conditions)
                 if (condition != null && ContentReference.TryParse(condition.Field, out var field))
                     if (!contentReferenceMapping.ContainsKey(field.ID))
-                        value = value.Where(c => c != condition);
+                        conditions = conditions.Where(c => c != condition);
                     else
                         condition.Field = contentReferenceMapping[field.ID];
 
             // The stored value may be an unevaluated filtered sequence rather than a list.
-            formElement.Properties["Conditions"] = value;
+            formElement.Properties["Conditions"] = conditions;
         }
     }
 
@@ -253,8 +253,8 @@ internal sealed class FormMapper
         var dictionary = new Dictionary<int, string>();
         foreach (var formElement in formElements)
         {
-            var result = _epiPermanentLinkMapper.Find(Guid.Parse(formElement.Key));
-            dictionary.Add(result.ContentReference.ID, formElement.Key);
+            var permanentLinkMap = _epiPermanentLinkMapper.Find(Guid.Parse(formElement.Key));
+            dictionary.Add(permanentLinkMap.ContentReference.ID, formElement.Key);
         }
 
         return dictionary;
@@ -272,8 +272,8 @@ internal sealed class FormMapper
     /// </summary>
     private bool IsEpiFormsType<T>(string contentType)
     {
-        var icontent = _epiContentTypeRepository.Load(contentType).ModelType;
-        return typeof(T).IsAssignableFrom(icontent);
+        var modelType = _epiContentTypeRepository.Load(contentType).ModelType;
+        return typeof(T).IsAssignableFrom(modelType);
     }
 
     /// <summary>
@@ -334,8 +334,8 @@ internal sealed class FormMapper
             }
             else if (property.Key == "AutoComplete")
             {
-                if (int.TryParse(property.Value?.ToString(), out var autoComple))
-                    MapAutocompleteProperty(formElement, property.Key, autoComple);
+                if (int.TryParse(property.Value?.ToString(), out var autoComplete))
+                    MapAutocompleteProperty(formElement, property.Key, autoComplete);
             }
             else if (property.Key == "Forms_ExternalSystemsFieldMappings")
             {
@@ -402,19 +402,19 @@ internal sealed class FormMapper
     /// SubmitSuccessMessage is not copied, so the localized default below takes its place. The
     /// default is also skipped when the locale is not a known culture.
     /// </summary>
-    private void TryMapFormContainerProperties(FormContainer form, IContentItem formData)
+    private void TryMapFormContainerProperties(FormContainer form, IContentItem formItem)
     {
-        foreach (var property in formData.Properties)
+        foreach (var property in formItem.Properties)
             if (property.Key == "RedirectToPage")
             {
                 var value = property.Value as Uri;
-                form.Properties.Add(property.Key, GetLink(value, formData.Locale));
+                form.Properties.Add(property.Key, GetLink(value, formItem.Locale));
             }
             else if (property.Key == "SubmitSuccessMessage")
             {
                 var submitMessage = property.Value?.ToString();
                 if (!string.IsNullOrWhiteSpace(submitMessage))
-                    form.Properties.Add(property.Key, GetParagraphTextLink(submitMessage, formData.Locale));
+                    form.Properties.Add(property.Key, GetParagraphTextLink(submitMessage, formItem.Locale));
             }
             else
             {
@@ -422,7 +422,7 @@ internal sealed class FormMapper
             }
 
         if (!form.Properties.ContainsKey("SubmitSuccessMessage") &&
-            CommonHelpers.TryGetCulture(formData.Locale, out var culture))
+            CommonHelpers.TryGetCulture(formItem.Locale, out var culture))
             form.Properties.Add("SubmitSuccessMessage",
                 _epiLocalizationService.GetStringByCulture("/episerver/forms/messages/formsubmission/submitsuccess",
                     culture));
@@ -487,13 +487,13 @@ internal sealed class FormMapper
     {
         if (properties.ContainsKey(propertyKey))
         {
-            var titleProperty = properties[propertyKey];
-            if (titleProperty == null) return "";
+            var propertyValue = properties[propertyKey];
+            if (propertyValue == null) return "";
 
-            var titleString = titleProperty.ToString();
-            if (string.IsNullOrWhiteSpace(titleString)) return "";
+            var stringValue = propertyValue.ToString();
+            if (string.IsNullOrWhiteSpace(stringValue)) return "";
 
-            return titleString;
+            return stringValue;
         }
 
         return "";
@@ -631,7 +631,7 @@ internal sealed class FormMapper
             {
                 ValidatorMessages = validatorMessages ?? new List<ValidatorMessage>(),
                 FileTypes = fileTypes?.ToString() ?? "",
-                FileSize = maxFileSize is not null && int.TryParse(maxFileSize.ToString(), out var num) ? num : 0
+                FileSize = maxFileSize is not null && int.TryParse(maxFileSize.ToString(), out var fileSize) ? fileSize : 0
             };
         }
 
@@ -676,14 +676,14 @@ internal sealed class FormMapper
         }
         else if (typeof(FileUploadElementBlock).IsAssignableFrom(formElementContentType))
         {
-            const string separate = "|||";
-            var fileUploadTypes = string.Join(separate, [
+            const string separator = "|||";
+            var fileUploadTypes = string.Join(separator, [
                 typeof(AllowedExtensionsValidator).FullName,
                 typeof(MaxFileSizeValidator).FullName
             ]);
             validatorTypes = string.IsNullOrWhiteSpace(validatorTypes)
                 ? fileUploadTypes
-                : validatorTypes + "|||" + fileUploadTypes;
+                : validatorTypes + separator + fileUploadTypes;
         }
         else if (typeof(UrlElementBlock).IsAssignableFrom(formElementContentType))
         {
@@ -720,11 +720,11 @@ internal sealed class FormMapper
     public FormContainerBlock? MapFormToInternal(FormContainer? formContainer)
     {
         if (formContainer == null || !Guid.TryParse(formContainer.Key, out var formContainerKey)) return null;
-        var forms = _epiPermanentLinkMapper.Find(formContainerKey);
-        var formContentReference = forms.ContentReference;
+        var permanentLinkMap = _epiPermanentLinkMapper.Find(formContainerKey);
+        var formContentReference = permanentLinkMap.ContentReference;
         var cultureInfo = new CultureInfo(formContainer.Locale);
         if (!_epiContentRepository.TryGet<FormContainerBlock>(formContentReference, cultureInfo,
-                out var valueForm))
+                out var formBlock))
             return null;
 
         var form = new Form(new Guid(formContainer.Key)) { Language = formContainer.Locale };
@@ -736,8 +736,8 @@ internal sealed class FormMapper
                                                 : string.Empty, out var allowAnonymousSubmission) &&
                                         allowAnonymousSubmission;
 
-        _epiForms_FormBusinessService.BuildStepsAndElements(ref form, valueForm, false);
-        valueForm.Form = form;
-        return valueForm;
+        _epiForms_FormBusinessService.BuildStepsAndElements(ref form, formBlock, false);
+        formBlock.Form = form;
+        return formBlock;
     }
 }

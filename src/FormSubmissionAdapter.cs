@@ -97,7 +97,7 @@ internal class FormSubmissionAdapter
         return _dataSubmissionHelper.TryProcessingSubmissionData(submissionFields!, epiForm, submissionData, out validationInfo);
     }
 
-    public async Task<(IEnumerable<string> ExecutingErrors, Guid SubmissionKey, Submission savedSubmission)> TryExecutePostFormActionAsync(
+    public async Task<(IEnumerable<string> ExecutingErrors, Guid SubmissionKey, Submission SavedSubmission)> TryExecutePostFormActionAsync(
         FormSubmission formSubmission,
         FormContainerBlock epiForm,
         Submission submissionData,
@@ -140,11 +140,10 @@ internal class FormSubmissionAdapter
         var formGuid = Guid.Parse(formSubmission.FormKey);
         // The lookup uses only this one key. The null-forgiving operator holds because the service
         // calls this only after checking that `SubmissionKey` is not empty.
-        var result = _formDataRepository.GetSubmissionData(
+        return _formDataRepository.GetSubmissionData(
             new FormIdentity(formGuid, formSubmission.Locale),
             [formSubmission.SubmissionKey!]
         );
-        return result;
     }
 
     private static void EnsureEPiServerFormsContext(FormSubmission formSubmission, HttpContext httpContext)
@@ -153,7 +152,7 @@ internal class FormSubmissionAdapter
         if (!httpContext.Request.Headers.ContainsKey("Accept-Form-Format"))
         {
             httpContext.Request.Headers.TryAdd("Accept-Form-Format",
-                (StringValues)"ContentGuid");
+                "ContentGuid");
         }
 
         // The UI culture follows the submission's locale, so messages from the engine, such as
@@ -176,7 +175,7 @@ internal class FormSubmissionAdapter
             // are filled in from the model.
             if (!formCollection.ContainsKey(pair.Key))
             {
-                formCollection.Add(pair.Key, (StringValues)pair.Value?.ToString()!);
+                formCollection.Add(pair.Key, pair.Value?.ToString()!);
             }
         }
 

@@ -46,44 +46,44 @@ internal class FormSubmissionMapper(IUrlResolver epiUrlResolver)
         return data;
     }
 
-    public FormSubmission MapToPublic(Submission formSubmission)
+    public FormSubmission MapToPublic(Submission submission)
     {
         var result = new FormSubmission();
         // This runs on the input before any key is read, so the loop sees the keys as this call
         // leaves them.
-        formSubmission.ToContentGuidConvention();
+        submission.ToContentGuidConvention();
 
         // The key is set only when `Id` parses. The `N` format gives 32 hex digits with no
         // hyphens.
-        if (Identity.TryParse(formSubmission.Id, out var identity))
+        if (Identity.TryParse(submission.Id, out var identity))
         {
             result.SubmissionKey = identity.ExternalId.ToString("N");
         }
 
-        foreach (var key in formSubmission.Data.Keys)
+        foreach (var key in submission.Data.Keys)
         {
             // fields
             if (key.StartsWith("__field_", StringComparison.InvariantCulture))
-                result.Fields.Add(key, formSubmission.Data[key]);
+                result.Fields.Add(key, submission.Data[key]);
 
             // attributes
             switch (key)
             {
                 case "SYSTEMCOLUMN_Language":
-                    result.Locale = (string)formSubmission.Data[key];
+                    result.Locale = (string)submission.Data[key];
                     break;
                 case "SYSTEMCOLUMN_HostedPage":
                     result.HostedPageUrl =
-                        GetPageURLFromId((string)formSubmission.Data[key], (string)formSubmission.Data["SYSTEMCOLUMN_Language"]);
+                        GetPageURLFromId((string)submission.Data[key], (string)submission.Data["SYSTEMCOLUMN_Language"]);
                     break;
                 case "SYSTEMCOLUMN_FinalizedSubmission":
-                    result.IsFinalized = (bool)formSubmission.Data[key];
+                    result.IsFinalized = (bool)submission.Data[key];
                     break;
                 case "SYSTEMCOLUMN_SubmitTime":
-                    result.SubmittedTime = (DateTime)formSubmission.Data[key];
+                    result.SubmittedTime = (DateTime)submission.Data[key];
                     break;
                 case "SYSTEMCOLUMN_SubmitUser":
-                    result.SubmittedUser = (string)formSubmission.Data[key];
+                    result.SubmittedUser = (string)submission.Data[key];
                     break;
                 default:
                     break;
@@ -111,8 +111,7 @@ internal class FormSubmissionMapper(IUrlResolver epiUrlResolver)
 
         // `ForceAbsolute` returns a full URL with scheme and host, which suits callers outside the
         // site.
-        var url = epiUrlResolver.GetUrl(new ContentReference(pageId), locale,
+        return epiUrlResolver.GetUrl(new ContentReference(pageId), locale,
             new UrlResolverArguments { ForceAbsolute = true });
-        return url;
     }
 }

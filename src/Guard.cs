@@ -13,14 +13,14 @@ internal static class Guard
     {
         ArgumentNullException.ThrowIfNull(options, paramName);
 
-        if (options.PageIndex is < 0 or > 10000)
+        if (options.PageIndex is < 0 or > ListOptions.MaxPageIndex)
         {
-            throw new ArgumentOutOfRangeException(paramName, $"The field {nameof(ListOptions.PageIndex)} must be between 0 and {10000}.");
+            throw new ArgumentOutOfRangeException(paramName, $"The field {nameof(ListOptions.PageIndex)} must be between 0 and {ListOptions.MaxPageIndex}.");
         }
 
-        if (options.PageSize is < 1 or > 10000)
+        if (options.PageSize is < 1 or > ListOptions.MaxPageSize)
         {
-            throw new ArgumentOutOfRangeException(paramName, $"The field {nameof(ListOptions.PageSize)} must be between 1 and {10000}.");
+            throw new ArgumentOutOfRangeException(paramName, $"The field {nameof(ListOptions.PageSize)} must be between 1 and {ListOptions.MaxPageSize}.");
         }
     }
 }

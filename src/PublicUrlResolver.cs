@@ -59,9 +59,8 @@ internal class PublicUrlResolver
         var map = _permanentLinkMapper.Find(contentGuid);
         if (map != null)
         {
-            var language = currentLanguage;
-            var resolved = _urlResolver.GetUrl(map.ContentReference, language, new UrlResolverArguments { ForceAbsolute = true });
-            return resolved != null ? GetPublicUrl(resolved, map.Guid, CultureInfo.GetCultureInfo(language)) : resolved!;
+            var resolved = _urlResolver.GetUrl(map.ContentReference, currentLanguage, new UrlResolverArguments { ForceAbsolute = true });
+            return resolved != null ? GetPublicUrl(resolved, map.Guid, CultureInfo.GetCultureInfo(currentLanguage)) : resolved!;
         }
         return null!;
     }
@@ -124,7 +123,7 @@ internal class PublicUrlResolver
                 {
                     publicUrlBuilder.Scheme = host.PreferredUrlScheme == UrlScheme.Https ? Uri.UriSchemeHttps : Uri.UriSchemeHttp;
                 }
-                publicUrl = (string)publicUrlBuilder;
+                publicUrl = publicUrlBuilder;
             }
         }
 

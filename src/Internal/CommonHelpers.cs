@@ -31,15 +31,15 @@ internal static class CommonHelpers
     /// <summary>
     /// Unwraps Nullable&lt;T&gt;: int? yields int, while int or string come back unchanged.
     /// </summary>
-    public static Type GetNullableType(this Type type)
+    public static Type GetUnderlyingType(this Type type)
     {
         if (type.IsGenericType
             && type.GetGenericTypeDefinition() == typeof(Nullable<>))
         {
-            var generictypeArguments = type.GetGenericArguments();
-            if (generictypeArguments.Length > 0)
+            var genericTypeArguments = type.GetGenericArguments();
+            if (genericTypeArguments.Length > 0)
             {
-                return generictypeArguments[0]; // This should always be only one type
+                return genericTypeArguments[0]; // This should always be only one type
             }
         }
 

@@ -50,10 +50,10 @@ internal class PropertyConverterResolver
                 // Index 1 is the internal value type, e.g. EPiServer.Url for UrlConverter, so
                 // value types are matched against what converters store.
                 var propertyValueType = converter.GetType().GetInterfaces()
-                    .First(t => t.Name.Equals(typeof(IPropertyConverter<,,>).Name, StringComparison.Ordinal)).GetGenericArguments()[1];
+                    .First(interfaceType => interfaceType.Name.Equals(typeof(IPropertyConverter<,,>).Name, StringComparison.Ordinal)).GetGenericArguments()[1];
                 // Converters whose internal type is object are skipped, since object is assignable
                 // from every type and would match anything.
-                if (propertyValueType.GetNullableType() == typeof(object))
+                if (propertyValueType.GetUnderlyingType() == typeof(object))
                 {
                     continue;
                 }

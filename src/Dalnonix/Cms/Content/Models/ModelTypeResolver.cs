@@ -16,21 +16,21 @@ namespace Dalnonix.Cms.Content.Models
     {
       // This is true for every implementation other than ContentTypeProperty and its subclasses.
       // The same flag then picks the read-only collection and the read-only element type.
-      var isArray = contentTypeProperty is not ContentTypeProperty;
+      var isReadOnly = contentTypeProperty is not ContentTypeProperty;
 
-      if (contentTypeProperty is IListProperty arrayProperty)
+      if (contentTypeProperty is IListProperty listProperty)
       {
-        var elementType = Resolve(arrayProperty.Items.Type, isArray);
+        var elementType = Resolve(listProperty.Items.Type, isReadOnly);
 
         // For example, a list of Content items that is not a ContentTypeProperty resolves to
         // IReadOnlyList<IContentComponent>, while a ContentTypeProperty list resolves to
         // IList<ContentComponent>.
-        return isArray
+        return isReadOnly
           ? typeof(IReadOnlyList<>).MakeGenericType(elementType)
           : typeof(IList<>).MakeGenericType(elementType);
       }
 
-      return Resolve(contentTypeProperty.Type, isArray);
+      return Resolve(contentTypeProperty.Type, isReadOnly);
     }
 
     public static Type Resolve(PropertyDataType type, bool isReadOnly)
