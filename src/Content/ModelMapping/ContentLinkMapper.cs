@@ -32,9 +32,9 @@ internal static class ContentLinkMapper
 				externalUrl = publicReference.ToString();
 				if (internalUrlBuilder.QueryCollection.Count > 0)
 				{
-					UrlBuilder linkUrlBuilder2 = new(externalUrl);
-					linkUrlBuilder2.MergeQueryCollection(internalUrlBuilder.QueryCollection);
-					externalUrl = linkUrlBuilder2;
+					UrlBuilder externalUrlBuilder = new(externalUrl);
+					externalUrlBuilder.MergeQueryCollection(internalUrlBuilder.QueryCollection);
+					externalUrl = externalUrlBuilder;
 				}
 			}
 			else

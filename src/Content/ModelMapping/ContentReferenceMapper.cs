@@ -19,14 +19,14 @@ internal class ContentReferenceMapper
     private readonly IPermanentLinkMapper _permanentLinkMapper;
     private readonly IParentRestoreRepository _parentRestoreRepository;
     private readonly ContentAssetHelper _contentAssetHelper;
-    private readonly EPiContentRepository _epiLoader;
+    private readonly EPiContentRepository _epiContentRepository;
 
-    public ContentReferenceMapper(IPermanentLinkMapper permanentLinkMapper, IParentRestoreRepository parentRestoreRepository, ContentAssetHelper contentAssetHelper, EPiContentRepository epiLoader)
+    public ContentReferenceMapper(IPermanentLinkMapper permanentLinkMapper, IParentRestoreRepository parentRestoreRepository, ContentAssetHelper contentAssetHelper, EPiContentRepository epiContentRepository)
     {
         _permanentLinkMapper = permanentLinkMapper ?? throw new ArgumentNullException(nameof(permanentLinkMapper));
         _parentRestoreRepository = parentRestoreRepository ?? throw new ArgumentNullException(nameof(parentRestoreRepository));
         _contentAssetHelper = contentAssetHelper ?? throw new ArgumentNullException(nameof(contentAssetHelper));
-        _epiLoader = epiLoader ?? throw new ArgumentNullException(nameof(epiLoader));
+        _epiContentRepository = epiContentRepository ?? throw new ArgumentNullException(nameof(epiContentRepository));
     }
 
     public Models.ContentReference MapToPublic(EPiServer.Core.ContentReference contentLink)
@@ -57,7 +57,7 @@ internal class ContentReferenceMapper
     {
         // NOTE: getting content with a specific version (like in the public content reference) is not possible, as it will set any
         // version you provide of a published page to "DefaultPageVersion" which is not what we want.
-        return _epiLoader.GetContent(contentReference, false, false, false, true)?.ContentLink ?? EPiServer.Core.ContentReference.EmptyReference;
+        return _epiContentRepository.GetContent(contentReference, false, false, false, true)?.ContentLink ?? EPiServer.Core.ContentReference.EmptyReference;
     }
 
     public string MapToPublicContainer(EPiServer.Core.IContent content)
@@ -112,6 +112,6 @@ internal class ContentReferenceMapper
     {
         // Resolves by key with a different set of flags from the reference overload. A missing
         // item gives EmptyReference.
-        return _epiLoader.GetContent(key, false, false, true)?.ContentLink ?? EPiServer.Core.ContentReference.EmptyReference;
+        return _epiContentRepository.GetContent(key, false, false, true)?.ContentLink ?? EPiServer.Core.ContentReference.EmptyReference;
     }
 }

@@ -86,9 +86,9 @@ internal sealed class PropertyDataMapper
     /// </summary>
     public void ClearProperty(EPiServer.Core.PropertyData property)
     {
-        if (property is IPropertyBlock pb)
+        if (property is IPropertyBlock propertyBlock)
         {
-            foreach (var childProperty in pb.Property)
+            foreach (var childProperty in propertyBlock.Property)
             {
                 ClearProperty(childProperty);
             }

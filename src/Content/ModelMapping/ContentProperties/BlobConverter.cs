@@ -25,16 +25,13 @@ internal class BlobConverter : PropertyConverter<PropertyBlob, Blob, Uri>
     public override Blob ToInternal(Uri publicValue, PropertyMappingContext context)
     {
         var uri = new Uri("epi.fx.blob:/" + publicValue.GetComponents(UriComponents.PathAndQuery, UriFormat.Unescaped));
-        var blob = _blobFactory.GetBlob(uri);
-        return blob;
+        return _blobFactory.GetBlob(uri);
     }
 
     public override Uri ToPublic(Blob internalValue, PropertyMappingContext mappingContext)
     {
-        var scheme = "cms";
-        var host = "binary";
         var path = internalValue.ID.GetComponents(UriComponents.Host | UriComponents.Path | UriComponents.Query | UriComponents.StrongPort, UriFormat.Unescaped);
 
-        return new Uri($"{scheme}://{host}/{path}");
+        return new Uri($"{UriScheme.Cms}://{UriScheme.BinaryAuthority}/{path}");
     }
 }

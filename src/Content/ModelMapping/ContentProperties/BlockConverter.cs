@@ -72,16 +72,16 @@ internal class BlockConverter : PropertyConverter<PropertyBlock, BlockData, ICon
     public override IContentData ToPublic(BlockData block, PropertyMappingContext mappingContext)
     {
         var contentType = _epiContentTypeRepository.Load(block.ContentTypeID);
-        var blockData = new ContentData(_contentTypeMapper.MapToPublic(contentType));
+        var contentData = new ContentData(_contentTypeMapper.MapToPublic(contentType));
         // Properties with no value are left out of the public dictionary instead of being added as
         // nulls.
         foreach (var property in block.Property.Where(p => !p.IsNull))
         {
             // Only the language is passed on here. The property path in Key is not extended for
             // nested values on read.
-            blockData.Properties.Add(property.Name, mappingContext.PropertyDataMapper.MapToPublic(property, mappingContext.CurrentLanguage));
+            contentData.Properties.Add(property.Name, mappingContext.PropertyDataMapper.MapToPublic(property, mappingContext.CurrentLanguage));
         }
 
-        return blockData;
+        return contentData;
     }
 }

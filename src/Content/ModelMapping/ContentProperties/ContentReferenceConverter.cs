@@ -58,15 +58,14 @@ internal class ContentReferenceConverter(ContentReferenceMapper contentReference
         return publicValue;
     }
 
-    public override Forms.Core.Content.Models.ContentReference ToPublic(EPiServer.Core.ContentReference internalProperty, PropertyMappingContext mappingContext)
+    public override Forms.Core.Content.Models.ContentReference ToPublic(EPiServer.Core.ContentReference internalValue, PropertyMappingContext mappingContext)
     {
-        var contentLink = internalProperty;
         // GuidValue is read from the property being mapped, so a property that holds only a GUID
         // still produces a key.
         Guid? contentGuid = mappingContext.CurrentProperty is PropertyContentReference propertyContentReference
             ? propertyContentReference.GuidValue
             : null;
-        return MapContentReferenceToPublic(contentLink, contentGuid);
+        return MapContentReferenceToPublic(internalValue, contentGuid);
     }
 
     internal Forms.Core.Content.Models.ContentReference MapContentReferenceToPublic(EPiServer.Core.ContentReference? contentLink, Guid? contentGuid)
@@ -79,11 +78,11 @@ internal class ContentReferenceConverter(ContentReferenceMapper contentReference
         }
         if (contentGuid.HasValue)
         {
-            return new($"{contentGuid.Value.FormatAsKey()}");
+            return new(contentGuid.Value.FormatAsKey());
         }
         if (contentLink is UnresolvedContentReference unresolved)
         {
-            return new($"{unresolved.ContentGuid.FormatAsKey()}");
+            return new(unresolved.ContentGuid.FormatAsKey());
         }
         return Forms.Core.Content.Models.ContentReference.Empty;
     }

@@ -29,10 +29,9 @@ internal class DateTimeConverter : PropertyConverter<EPiServer.Core.PropertyDate
 
     public override DateTime ToInternal(DateTimeOffset publicValue, PropertyMappingContext mappingContext)
     {
-        DateTimeOffset value = publicValue;
         // DateTimeOffset comparisons use the UTC instant, so the input's offset does not affect
         // the range check.
-        if (value < DateTimeMin || value > DateTimeMax)
+        if (publicValue < DateTimeMin || publicValue > DateTimeMax)
         {
             throw new InvalidModelException(
                 $"DateTime properties must be between '{DateTimeMin:O}' and '{DateTimeMax:O}'.",
@@ -40,7 +39,7 @@ internal class DateTimeConverter : PropertyConverter<EPiServer.Core.PropertyDate
         }
         // The stored value is the UTC instant with DateTimeKind.Utc; for example, 10:00 at offset
         // +02:00 is stored as 08:00.
-        return value.UtcDateTime;
+        return publicValue.UtcDateTime;
     }
 
     public override DateTimeOffset ToPublic(DateTime internalValue, PropertyMappingContext mappingContext)

@@ -23,29 +23,29 @@ internal class UrlConverter : PropertyConverter<PropertyUrl, Url, Uri>
 
     public override Url ToInternal(Uri publicValue, PropertyMappingContext mappingContext)
     {
-        if (ContentLinkMapper.TryMapToInternal(publicValue.ToString(), out var str))
+        if (ContentLinkMapper.TryMapToInternal(publicValue.ToString(), out var internalUrl))
         {
-            return new Url(str);
+            return new Url(internalUrl);
         }
 
         return new Url(publicValue);
     }
 
-    public override Uri ToPublic(Url internalProperty, PropertyMappingContext mappingContext)
+    public override Uri ToPublic(Url internalValue, PropertyMappingContext mappingContext)
     {
         // A property with no URL set maps to no URL.
-        if (internalProperty is null)
+        if (internalValue is null)
         {
             return null!;
         }
 
-        if (ContentLinkMapper.TryMapToPublic(internalProperty.ToString(), out var str))
+        if (ContentLinkMapper.TryMapToPublic(internalValue.ToString(), out var publicUrl))
         {
             // RelativeOrAbsolute lets a mapped relative result such as "/about" become a Uri
             // instead of failing.
-            return new Uri(str, UriKind.RelativeOrAbsolute);
+            return new Uri(publicUrl, UriKind.RelativeOrAbsolute);
         }
 
-        return internalProperty.Uri;
+        return internalValue.Uri;
     }
 }

@@ -42,17 +42,17 @@ internal class XhtmlStringConverter : PropertyConverter<PropertyXhtmlString, Xht
         {
             if (fragment is ElementFragment element)
             {
-                foreach (var a in element.Attributes)
+                foreach (var attribute in element.Attributes)
                 {
-                    if (_linkAttributeMatch.IsLinkAttribute(element, a))
+                    if (_linkAttributeMatch.IsLinkAttribute(element, attribute))
                     {
                         // Attribute values are HTML-encoded in markup, so they are decoded first
                         // and the mapper sees the plain URL, e.g. "&amp;" as "&".
-                        var unMappedUri = FragmentHandlerHelper.HtmlDecodeAttributeValue(a.UnquotedValue);
+                        var unmappedUrl = FragmentHandlerHelper.HtmlDecodeAttributeValue(attribute.UnquotedValue);
 
-                        if (ContentLinkMapper.TryMapToInternal(unMappedUri, out var internalContentUri))
+                        if (ContentLinkMapper.TryMapToInternal(unmappedUrl, out var internalContentUri))
                         {
-                            a.UnquotedValue = internalContentUri;
+                            attribute.UnquotedValue = internalContentUri;
                         }
                     }
                 }
@@ -65,10 +65,10 @@ internal class XhtmlStringConverter : PropertyConverter<PropertyXhtmlString, Xht
         return new XhtmlString(sw.ToString());
     }
 
-    public override string ToPublic(XhtmlString internalProperty, PropertyMappingContext mappingContext)
+    public override string ToPublic(XhtmlString internalValue, PropertyMappingContext mappingContext)
     {
         var sb = new StringBuilder();
-        foreach (var fragment in internalProperty.Fragments)
+        foreach (var fragment in internalValue.Fragments)
         {
             // Other fragments, and URLs the mapper cannot turn public, are copied in their
             // internal format.
