@@ -314,13 +314,13 @@ internal sealed record ContentReference : IEquatable<ContentReference>
     /// IE: cms://content/308fd6a051204a37a5557aeb92b89c27?loc=nb-NO/
     /// </para>
     /// </summary>
-    private static string RemoveTrailingSlash(string virtualPath)
+    private static string RemoveTrailingSlash(string segment)
     {
-        var length = virtualPath.Length;
+        var length = segment.Length;
         // Strings of length 0 or 1 come back unchanged, so a lone "/" is kept; otherwise exactly
         // one trailing slash is removed, turning "K/" into "K".
-        if ((length <= 1) || (virtualPath[length - 1] != '/')) return virtualPath;
+        if ((length <= 1) || (segment[length - 1] != '/')) return segment;
 
-        return virtualPath[..(length - 1)];
+        return segment[..(length - 1)];
     }
 }

@@ -19,15 +19,15 @@ internal static class ContentReferenceComparer
     /// <summary>
     /// Gets as specialized comparer that compares on id and version.
     /// </summary>
-    public static readonly IEqualityComparer<ContentReference> IgnoreLocale = new Comparer(default, true);
+    public static readonly IEqualityComparer<ContentReference> IgnoreLocale = new Comparer(false, true);
     /// <summary>
     /// Gets as specialized comparer that compares on id and locale.
     /// </summary>
-    public static readonly IEqualityComparer<ContentReference> IgnoreVersion = new Comparer(true, default);
+    public static readonly IEqualityComparer<ContentReference> IgnoreVersion = new Comparer(true, false);
     /// <summary>
     /// Gets as specialized comparer that compares on all pointers.
     /// </summary>
-    public static readonly IEqualityComparer<ContentReference> Default = new Comparer(default, default);
+    public static readonly IEqualityComparer<ContentReference> Default = new Comparer(false, false);
 
     private class Comparer : IEqualityComparer<ContentReference>
     {

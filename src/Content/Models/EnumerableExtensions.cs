@@ -36,7 +36,7 @@ internal static class EnumerableExtensions
         // The total is known only when the sequence can report it without being enumerated, as a
         // list or array can. Otherwise -1 is passed, the value PagedEnumerable treats as an
         // unknown total.
-        int numItems = completeCollection.TryGetNonEnumeratedCount(out int count) ? count : -1;
+        int numItems = completeCollection.TryGetNonEnumeratedCount(out int count) ? count : PagedEnumerable.UnknownTotalItemCount;
         return SlicePage(completeCollection, pageSize, pageIndex, numItems);
     }
 

@@ -9,7 +9,7 @@ namespace Dalnonix.Cms.Forms.Core.Content.Models;
 internal interface IContentComponent
 {
     /// <summary>
-    /// Never keeps Content in the JSON even when the serializer options skip null or default
+    /// Always writes Content to the JSON, even when the serializer options skip null or default
     /// values.
     /// </summary>
     [JsonIgnore(Condition = JsonIgnoreCondition.Never)]

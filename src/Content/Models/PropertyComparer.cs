@@ -26,25 +26,25 @@ internal static class PropertyComparer
             bool b => b.Equals(y),
             Uri u => u.Equals(y),
             ContentReference c => ContentReferenceComparer.Default.Equals(c, y as ContentReference),
-            IContentData d => d.Equals(y as IContentData),
-            IContentComponent d => ContentComponentComparer.Default.Equals(d, y as IContentComponent),
+            IContentData data => data.Equals(y as IContentData),
+            IContentComponent component => ContentComponentComparer.Default.Equals(component, y as IContentComponent),
             System.Collections.IList l => IsListEqual(l, y as System.Collections.IList),
             _ => throw new NotSupportedException($"Property of type '{x.GetType()}' is not supported as content property."),
         };
     }
 
-    private static bool IsListEqual(System.Collections.IList publicList, System.Collections.IList? internalList)
+    private static bool IsListEqual(System.Collections.IList list, System.Collections.IList? otherList)
     {
         // A y that is not a list, or a list of another length, is unequal. Items are then compared
         // in order, so the same items in another order are unequal.
-        if (internalList == null || publicList.Count != internalList.Count)
+        if (otherList == null || list.Count != otherList.Count)
         {
             return false;
         }
 
-        for (int i = 0; i < publicList.Count; i++)
+        for (int i = 0; i < list.Count; i++)
         {
-            if (!IsEqual(publicList[i], internalList[i]))
+            if (!IsEqual(list[i], otherList[i]))
             {
                 return false;
             }

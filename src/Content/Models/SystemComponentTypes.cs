@@ -16,7 +16,7 @@ internal static class SystemComponentTypes
     {
         DisplayName = "Link Component",
         Description = "Component that represents an anchor link",
-        Source = "system",
+        Source = ContentTypeSources.System,
         Created = DateTimeOffset.Parse("1999-01-01 00:00:00Z", CultureInfo.InvariantCulture),
         SortOrder = 2147483646,
         Properties =

@@ -13,7 +13,7 @@ internal static class UriExtensions
     /// <c>cms://content/{contentKey}</c>
     /// </para>
     /// </summary>
-    public static bool IsContentFormatted(this Uri uri) => uri.Scheme.Equals("cms", StringComparison.OrdinalIgnoreCase) &&
-                                                            uri.Authority.Equals("content", StringComparison.OrdinalIgnoreCase) &&
+    public static bool IsContentFormatted(this Uri uri) => uri.Scheme.Equals(UriScheme.Cms, StringComparison.OrdinalIgnoreCase) &&
+                                                            uri.Authority.Equals(UriScheme.ContentAuthority, StringComparison.OrdinalIgnoreCase) &&
                                                             uri.Segments.Length == 2;
 }

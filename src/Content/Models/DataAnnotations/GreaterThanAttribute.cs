@@ -78,14 +78,14 @@ internal class GreaterThanAttribute : ValidationAttribute
 
         // Each branch succeeds only on a strict greater-than: a value of 5 against another value
         // of 5 fails, and 6 against 5 passes.
-        if (value is DateTimeOffset offsetProperty)
+        if (value is DateTimeOffset offsetValue)
         {
-            if (otherPropertyValue is not DateTimeOffset otherOffsetProperty)
+            if (otherPropertyValue is not DateTimeOffset otherOffsetValue)
             {
                 return null;
             }
 
-            if (offsetProperty > otherOffsetProperty)
+            if (offsetValue > otherOffsetValue)
             {
                 return ValidationResult.Success;
             }
@@ -95,14 +95,14 @@ internal class GreaterThanAttribute : ValidationAttribute
                 memberNames: validationContext.MemberNames());
         }
 
-        if (value is int intProperty)
+        if (value is int intValue)
         {
-            if (otherPropertyValue is not int otherIntProperty)
+            if (otherPropertyValue is not int otherIntValue)
             {
                 return null;
             }
 
-            if (intProperty > otherIntProperty)
+            if (intValue > otherIntValue)
             {
                 return ValidationResult.Success;
             }
@@ -112,14 +112,14 @@ internal class GreaterThanAttribute : ValidationAttribute
                 memberNames: validationContext.MemberNames());
         }
 
-        if (value is double doubleProperty)
+        if (value is double doubleValue)
         {
-            if (otherPropertyValue is not double otherDoubleProperty)
+            if (otherPropertyValue is not double otherDoubleValue)
             {
                 return null;
             }
 
-            if (doubleProperty > otherDoubleProperty)
+            if (doubleValue > otherDoubleValue)
             {
                 return ValidationResult.Success;
             }

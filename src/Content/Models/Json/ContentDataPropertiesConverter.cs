@@ -86,8 +86,8 @@ internal static class ContentDataPropertiesConverter
 
                 // Builds a typed List<T> through reflection from the item data type. For example,
                 // Integer items give a List<int>, and Component items give a List<IContentData>.
-                Type listPropertyType = ResolveNetType(listProperty.Items.Type);
-                IList? list = Activator.CreateInstance(typeof(List<>).MakeGenericType(listPropertyType)) as IList;
+                Type itemType = ResolveNetType(listProperty.Items.Type);
+                IList? list = Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType)) as IList;
                 // Starting at -1 means the first increment labels the first element [0], which
                 // gives paths such as "tags[0]".
                 int index = -1;
@@ -220,20 +220,20 @@ internal static class ContentDataPropertiesConverter
                     case "contenttype":
                         // An empty contentType string is ignored, which leaves the component
                         // without a type.
-                        if (reader.GetString() is not { Length: > 0 } newContentType)
+                        if (reader.GetString() is not { Length: > 0 } contentTypeKey)
                         {
                             break;
                         }
 
-                        if (context.ContentTypeResolver(newContentType) is not { } contentType)
+                        if (context.ContentTypeResolver(contentTypeKey) is not { } contentType)
                         {
-                            throw new JsonException($"Unable to find a content type '{newContentType}'. Please ensure that the provided content type key matches an existing content type.", $"{context.ParentProperty}.{currentProperty}", null, null);
+                            throw new JsonException($"Unable to find a content type '{contentTypeKey}'. Please ensure that the provided content type key matches an existing content type.", $"{context.ParentProperty}.{currentProperty}", null, null);
                         }
 
                         // Replacing the context makes a later "content" member read against this
                         // type's property definitions.
                         context = context with { ContentType = contentType };
-                        contentComponent.ContentType = newContentType;
+                        contentComponent.ContentType = contentTypeKey;
                         break;
                     case "reference":
                         // A reference that deserializes to null is stored as

@@ -149,7 +149,7 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
         var currentProperty = string.Empty;
         var propertyValues = new Dictionary<string, object?>(StringComparer.OrdinalIgnoreCase);
         bool hasContentProperties = false;
-        Utf8JsonReader contentProperties = default;
+        Utf8JsonReader propertiesReader = default;
 
         try
         {
@@ -167,7 +167,7 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
                             // Copying the reader struct snapshots the position at the properties
                             // start token; the live reader then moves past the object and keeps
                             // reading the remaining fields.
-                            contentProperties = reader;
+                            propertiesReader = reader;
                             hasContentProperties = true;
                             reader.TrySkip();
 
@@ -205,7 +205,7 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
                     // Nested content types are looked up by key, first among the types supplied
                     // with the JSON, then through the resolver.
                     var contentPropertyDictionary = ContentDataPropertiesConverter.Read(
-                        ref contentProperties,
+                        ref propertiesReader,
                         contentType,
                         key =>
                         {
@@ -300,8 +300,8 @@ internal class ContentItemConverter(IContentTypeResolver contentTypeResolver) : 
     /// </summary>
     private static ContentItem CreateContentItem(Dictionary<string, object?> properties, ContentPropertyDictionary? customProperties = null)
     {
-        var key = properties.TryGetValue("key", out object? value) && value is string stringValue ? stringValue : string.Empty;
-        var item = new ContentItem(properties.TryGetValue("contentType", out object? typeValue) && typeValue is string s ? s! : string.Empty, key)
+        var key = properties.TryGetValue("key", out object? keyValue) && keyValue is string keyString ? keyString : string.Empty;
+        var item = new ContentItem(properties.TryGetValue("contentType", out object? contentTypeValue) && contentTypeValue is string contentTypeName ? contentTypeName : string.Empty, key)
         {
             Version = properties.TryGetValue("version", out object? versionValue) ? (string)versionValue! : string.Empty,
             Locale = properties.TryGetValue("locale", out object? localeValue) ? (string)localeValue! : string.Empty,

@@ -8,14 +8,14 @@ using System.Text.Json.Serialization;
 
 namespace Dalnonix.Cms.Forms.Core.Content.Models.Json;
 
-internal class ContentItemListConverter(ContentItemConverter contentItemConverter, JsonConverter<IPagedEnumerable<IContentItem>> pageEnumerableConverter) : JsonConverter<IPagedEnumerable<IContentItem>>
+internal class ContentItemListConverter(ContentItemConverter contentItemConverter, JsonConverter<IPagedEnumerable<IContentItem>> pagedEnumerableConverter) : JsonConverter<IPagedEnumerable<IContentItem>>
 {
     private readonly ContentItemConverter _contentItemConverter = contentItemConverter;
-    private readonly JsonConverter<IPagedEnumerable<IContentItem>> _pageEnumerableConverter = pageEnumerableConverter;
+    private readonly JsonConverter<IPagedEnumerable<IContentItem>> _pagedEnumerableConverter = pagedEnumerableConverter;
 
     public override void Write(Utf8JsonWriter writer, IPagedEnumerable<IContentItem> value, JsonSerializerOptions options)
     {
-        _pageEnumerableConverter.Write(writer, value, options);
+        _pagedEnumerableConverter.Write(writer, value, options);
     }
 
     public override IPagedEnumerable<IContentItem> Read(ref Utf8JsonReader reader, System.Type typeToConvert, JsonSerializerOptions options)

@@ -19,16 +19,16 @@ internal class ContentItemListConverterFactory(ContentItemConverter contentItemC
 
     public override JsonConverter CreateConverter(System.Type typeToConvert, JsonSerializerOptions options)
     {
-        var pagedEnumerableConverter = new PagedEnumerableConverterFactory();
+        var pagedEnumerableConverterFactory = new PagedEnumerableConverterFactory();
         // Only IContentItem as the first generic argument gets the interface-typed converter;
         // ContentItem and anything else get the writable one.
         if (typeToConvert.GetGenericArguments()[0] == typeof(IContentItem))
         {
-            return new ContentItemListConverter(_contentItemConverter, (JsonConverter < IPagedEnumerable < IContentItem >> )pagedEnumerableConverter.CreateConverter(typeof(IPagedEnumerable<IContentItem>), options));
+            return new ContentItemListConverter(_contentItemConverter, (JsonConverter<IPagedEnumerable<IContentItem>>)pagedEnumerableConverterFactory.CreateConverter(typeof(IPagedEnumerable<IContentItem>), options));
         }
         else
         {
-            return new WritableContentItemListConverter(_contentItemConverter, (JsonConverter<IPagedEnumerable<ContentItem>>)pagedEnumerableConverter.CreateConverter(typeof(IPagedEnumerable<ContentItem>), options));
+            return new WritableContentItemListConverter(_contentItemConverter, (JsonConverter<IPagedEnumerable<ContentItem>>)pagedEnumerableConverterFactory.CreateConverter(typeof(IPagedEnumerable<ContentItem>), options));
         }
     }
 }

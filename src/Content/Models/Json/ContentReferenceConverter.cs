@@ -24,10 +24,10 @@ internal class ContentReferenceObjectConverter : JsonConverter<ContentReference>
         {
             return JsonSerializer.Deserialize<ContentReference>(ref reader, GetOptions(options));
         }
-        catch (JsonException rex)
+        catch (JsonException ex)
         {
             // The rethrown exception carries only the message of the original.
-            throw new JsonException(rex.Message);
+            throw new JsonException(ex.Message);
         }
     }
 

@@ -22,9 +22,8 @@ internal class DoubleConverter : JsonConverter<double>
             case JsonTokenType.Number:
                 // Numbers that can't be read as a double are rejected here, and infinite results
                 // are rejected by the range check below.
-                if (!reader.TryGetDouble(out double doublenumberValue))
+                if (!reader.TryGetDouble(out doubleValue))
                     throw new JsonException("The JSON value could not be converted to a number.");
-                doubleValue = doublenumberValue;
                 break;
             case JsonTokenType.Null:
                 // JSON null becomes 0, so after reading, a null and an explicit 0 can't be told

@@ -69,7 +69,7 @@ internal class PagedEnumerableConverterFactory : JsonConverterFactory
             List<T>? items = null;
             // Defaults for properties missing from the JSON are page 0, page size 100, and -1 for
             // an unknown total count.
-            int pageIndex = 0, pageSize = 100, totalItemCount = -1;
+            int pageIndex = 0, pageSize = PagedEnumerable.DefaultPageSize, totalItemCount = PagedEnumerable.UnknownTotalItemCount;
 
             // Each pass starts on a property name, and GetPropertyName steps onto its value before
             // the names are compared.
@@ -128,7 +128,7 @@ internal class PagedEnumerableConverterFactory : JsonConverterFactory
 
             // -1 marks an unknown total, so the property is left out instead of being written as
             // -1.
-            if (value.TotalItemCount is not -1)
+            if (value.TotalItemCount is not PagedEnumerable.UnknownTotalItemCount)
             {
                 writer.WriteNumber(_totalItemCountName, value.TotalItemCount);
             }

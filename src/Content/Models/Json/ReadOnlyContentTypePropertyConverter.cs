@@ -17,10 +17,9 @@ internal class ReadOnlyContentTypePropertyConverter : JsonConverter<IContentType
     public override IContentTypeProperty? Read(ref Utf8JsonReader reader, System.Type typeToConvert, JsonSerializerOptions options)
     {
         // Deserializes as the ContentTypeProperty class and returns null when that yields nothing.
-        if (JsonSerializer.Deserialize<Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions.ContentTypeProperty>(ref reader, options) is Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions.ContentTypeProperty propertyValue)
+        if (JsonSerializer.Deserialize<ContentTypeProperty>(ref reader, options) is ContentTypeProperty property)
         {
-            IContentTypeProperty contentTypeProperty = propertyValue;
-            return contentTypeProperty;
+            return property;
         }
         return null;
     }
@@ -65,7 +64,7 @@ internal class ContentTypePropertyConverter : JsonConverter<ContentTypeProperty>
             throw new JsonException($"Unexpected JSON token '{reader.TokenType}'.");
         }
 
-        var propertyInfo = new PropertyTypeInfo();
+        var typeInfo = new PropertyTypeInfo();
         while (reader.Read())
         {
             if (reader.TokenType == JsonTokenType.EndObject)
@@ -84,23 +83,23 @@ internal class ContentTypePropertyConverter : JsonConverter<ContentTypeProperty>
 
                     // Deserialize called on a property name first advances to its value and leaves
                     // the reader on that value's last token.
-                    propertyInfo = propertyInfo with { Type = JsonSerializer.Deserialize<PropertyDataType>(ref reader, options) };
+                    typeInfo = typeInfo with { Type = JsonSerializer.Deserialize<PropertyDataType>(ref reader, options) };
                     break;
                 case "contenttype":
                     // This moves from the name to its value; a value that isn't a string or null
                     // makes GetString throw.
                     reader.Read();
-                    propertyInfo = propertyInfo with { ContentType = reader.GetString() ?? "" };
+                    typeInfo = typeInfo with { ContentType = reader.GetString() ?? "" };
                     break;
                 case "format":
                     reader.Read();
-                    propertyInfo = propertyInfo with { Format = reader.GetString() ?? "" };
+                    typeInfo = typeInfo with { Format = reader.GetString() ?? "" };
                     break;
                 case "items":
                     // A null items value is rejected with JsonException.
                     if (JsonSerializer.Deserialize<GenericListItem>(ref reader, options) is GenericListItem item)
                     {
-                        propertyInfo = propertyInfo with
+                        typeInfo = typeInfo with
                         {
                             ItemType = item.Type,
                             ItemFormat = item.Format ?? "",
@@ -117,7 +116,7 @@ internal class ContentTypePropertyConverter : JsonConverter<ContentTypeProperty>
                     break;
             }
         }
-        return propertyInfo;
+        return typeInfo;
     }
 
 }

@@ -9,14 +9,14 @@ using System.Text.Json.Serialization;
 
 namespace Dalnonix.Cms.Forms.Core.Content.Models.Json;
 
-internal class WritableContentItemListConverter(ContentItemConverter contentItemConverter, JsonConverter<IPagedEnumerable<ContentItem>> pageEnumerableConverter) : JsonConverter<IPagedEnumerable<ContentItem>>
+internal class WritableContentItemListConverter(ContentItemConverter contentItemConverter, JsonConverter<IPagedEnumerable<ContentItem>> pagedEnumerableConverter) : JsonConverter<IPagedEnumerable<ContentItem>>
 {
     private readonly ContentItemConverter _contentItemConverter = contentItemConverter;
-    private readonly JsonConverter<IPagedEnumerable<ContentItem>> _pageEnumerableConverter = pageEnumerableConverter;
+    private readonly JsonConverter<IPagedEnumerable<ContentItem>> _pagedEnumerableConverter = pagedEnumerableConverter;
 
     public override void Write(Utf8JsonWriter writer, IPagedEnumerable<ContentItem> value, JsonSerializerOptions options)
     {
-        _pageEnumerableConverter.Write(writer, value, options);
+        _pagedEnumerableConverter.Write(writer, value, options);
     }
 
     public override IPagedEnumerable<ContentItem> Read(ref Utf8JsonReader reader, System.Type typeToConvert, JsonSerializerOptions options)
@@ -34,8 +34,8 @@ internal class WritableContentItemListConverter(ContentItemConverter contentItem
         // Read the root object
         List<ContentItem>? contentItems = default;
         var pageIndex = 0;
-        var pageSize = 100;
-        var totalItemCount = -1;
+        var pageSize = PagedEnumerable.DefaultPageSize;
+        var totalItemCount = PagedEnumerable.UnknownTotalItemCount;
 
         List<ContentType>? contentTypes = default;
         string? currentProperty = null;

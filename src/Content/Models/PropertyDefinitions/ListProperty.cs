@@ -17,7 +17,7 @@ namespace Dalnonix.Cms.Forms.Core.Content.Models.PropertyDefinitions;
 /// Defines the properties and methods for an <see cref="IListProperty"/>.
 /// </summary>
 /// <remarks>
-/// This interface is used to enable the usage of the <see cref="PropertyDataTypes.Array"/> property.
+/// This interface is used to enable the usage of the <see cref="PropertyDataType.Array"/> property.
 /// </remarks>
 /// <typeparam name="T">The list item type.</typeparam>
 internal interface IListProperty<out T> : IListProperty

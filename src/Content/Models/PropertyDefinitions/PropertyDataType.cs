@@ -59,10 +59,8 @@ internal readonly struct PropertyDataType
         // Ordinal case-insensitive comparison makes integer and INTEGER equal. The second clause
         // makes a null name equal to an empty one, which string.Equals alone would treat as
         // different.
-        bool result = string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase)
-                      || string.IsNullOrEmpty(_value) && string.IsNullOrEmpty(other._value);
-
-        return result;
+        return string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase)
+               || string.IsNullOrEmpty(_value) && string.IsNullOrEmpty(other._value);
     }
 
     /// <summary>

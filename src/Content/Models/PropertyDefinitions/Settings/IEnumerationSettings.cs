@@ -52,10 +52,10 @@ internal class EnumerationSettings<TValue> : IEnumerationSettings<TValue>
         {
             // With TValue int, "42" becomes 42. Text that cannot convert throws, and two keys that
             // convert alike, such as "1" and "01", make Add throw.
-            var value = (TValue)Convert.ChangeType(item.Key, typeof(TValue), CultureInfo.InvariantCulture);
-            if (value is not null)
+            var key = (TValue)Convert.ChangeType(item.Key, typeof(TValue), CultureInfo.InvariantCulture);
+            if (key is not null)
             {
-                _values.Add(value, item.Value);
+                _values.Add(key, item.Value);
             }
         }
     }
@@ -87,9 +87,9 @@ internal class EnumerationSettings<TValue> : IEnumerationSettings<TValue>
         {
             // Each key converts from its runtime type, e.g. string "1" to int 1. A key that cannot
             // convert throws.
-            var value = (TNewValue)Convert.ChangeType(item.Key , typeof(TNewValue), CultureInfo.InvariantCulture);
-            if (value is not null)
-                enumerationSettings.Values.Add(value, item.Value);
+            var key = (TNewValue)Convert.ChangeType(item.Key , typeof(TNewValue), CultureInfo.InvariantCulture);
+            if (key is not null)
+                enumerationSettings.Values.Add(key, item.Value);
         }
         return enumerationSettings;
     }
