@@ -546,19 +546,19 @@ public class InMemoryContentRepository(InMemoryContentTypeRepository contentType
     {
         lock (_versions)
         {
-            var item = _versions.Where(v => v.ContentLink.ID == id).ToList();
-            if (item.Count == 0)
+            var versions = _versions.Where(v => v.ContentLink.ID == id).ToList();
+            if (versions.Count == 0)
             {
                 return null;
             }
 
             var option = options.FirstOrDefault() ?? LanguageLoaderOption.FallbackWithMaster(CultureInfo.CurrentUICulture);
-            var master = item[0].MasterLanguage;
+            var master = versions[0].MasterLanguage;
             var language = option.Fallback == LanguageFallback.MasterLanguage || option.Language is null || option.Language.Equals(CultureInfo.InvariantCulture) ? master : option.Language;
-            var branch = item.Where(v => v.Language.Equals(language)).ToList();
+            var branch = versions.Where(v => v.Language.Equals(language)).ToList();
             if (branch.Count == 0 && option.Fallback == LanguageFallback.FallbackWithMaster)
             {
-                branch = item.Where(v => v.Language.Equals(master)).ToList();
+                branch = versions.Where(v => v.Language.Equals(master)).ToList();
             }
 
             var version = workId > 0
@@ -571,7 +571,7 @@ public class InMemoryContentRepository(InMemoryContentTypeRepository contentType
 
             var clone = (BlockData)version.CreateWritableClone();
             clone.ContentLink = version.ContentLink.CreateWritableClone();
-            clone.ExistingLanguages = item.Select(v => v.Language).Distinct().ToList();
+            clone.ExistingLanguages = versions.Select(v => v.Language).Distinct().ToList();
             return clone;
         }
     }

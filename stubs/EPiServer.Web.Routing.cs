@@ -54,7 +54,7 @@ public class UrlResolver(InMemoryContentRepository contentRepository, Uri siteUr
     public string GetUrl(UrlBuilder url, UrlResolverArguments arguments)
     {
         var map = contentRepository.Find(PermanentLinkUtility.GetGuid(url));
-        return map is null ? (string)url : GetUrl(map.ContentReference, url.QueryLanguage, arguments) ?? url;
+        return map is null ? url : GetUrl(map.ContentReference, url.QueryLanguage, arguments) ?? url;
     }
 
     public ContentRouteData? Route(UrlBuilder url)

@@ -53,9 +53,9 @@ public class UrlBuilder
             url = uri.PathAndQuery;
         }
 
-        var query = url.IndexOf('?');
-        Path = query < 0 ? url : url[..query];
-        QueryCollection = HttpUtility.ParseQueryString(query < 0 ? "" : url[(query + 1)..]);
+        var queryStart = url.IndexOf('?');
+        Path = queryStart < 0 ? url : url[..queryStart];
+        QueryCollection = HttpUtility.ParseQueryString(queryStart < 0 ? "" : url[(queryStart + 1)..]);
     }
 
     public string? Scheme { get; set; }

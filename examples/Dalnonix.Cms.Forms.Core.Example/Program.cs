@@ -87,8 +87,8 @@ void Request(ClaimsPrincipal user) => accessor.HttpContext = new DefaultHttpCont
 var visitor = new ClaimsPrincipal(new ClaimsIdentity());
 var editor = new ClaimsPrincipal(new ClaimsIdentity([new Claim(ClaimTypes.Name, "editor"), new Claim(ClaimTypes.Role, "WebEditors")], "Example"));
 
-var json = new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-void Print(string title, object? value) => Console.WriteLine($"{title}:\n{JsonSerializer.Serialize(value, json)}\n");
+var jsonOptions = new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+void Print(string title, object? value) => Console.WriteLine($"{title}:\n{JsonSerializer.Serialize(value, jsonOptions)}\n");
 var forms = services.GetRequiredService<IFormRepository>();
 
 Request(visitor);
